@@ -22,8 +22,8 @@ public class PlayerScript : MonoBehaviour {
         float xMov = Input.GetAxisRaw("Horizontal");
 		float zMov = Input.GetAxisRaw("Vertical");
         input.movementType = Input.GetKey(PlayerControls.runKey) 
-                           ? InputMoveScript.MovementType.Running 
-                           : InputMoveScript.MovementType.Walking;
+                           ? InputMoveScript.MovementType.Run 
+                           : InputMoveScript.MovementType.Walk;
         // Normalised so that diagonal input is no faster than moving straight.
         Vector3 movement = new Vector3(xMov, 0.0f, zMov).normalized;
 		this.input.Move(movement);

@@ -129,6 +129,19 @@ public static class Utils
         return false;
     }
 
+    /// <summary>
+    /// A float from min up to max
+    /// </summary>
+    public static float NextFloat(this System.Random rand, float min, float max)
+    {
+        return min + (float)rand.NextDouble() * (max - min);
+    }
+
+    public static bool IsInLayerMask(this GameObject obj, LayerMask mask)
+    {
+        return (mask.value & (1 << obj.layer)) != 0;
+    }
+
     public static bool ChanceOf(int chance)
     {
         // Range with ints excludes the max, so this rolls 0..99 exactly like ShouldOccur.

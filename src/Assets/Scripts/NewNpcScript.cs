@@ -113,6 +113,8 @@ namespace Assets.Scripts{
 			switch(npcState){
 				case NpcState.GoToRoom:
 					curRoom = GameController.Instance.gallery.GetRandomRoom();
+					// Clearing the painting makes GoToPainting choose one in the new room.
+					destPaintObj = null;
 					npcState = NpcState.GoToPainting;
 
 					break;
