@@ -136,7 +136,7 @@ namespace UnityEngine
         public static bool isPlaying => true;
     }
 
-    public enum CursorLockMode { None, Locked }
+    public enum CursorLockMode { Locked }
 
     public static class Cursor
     {
@@ -212,7 +212,7 @@ namespace UnityEngine
         Vector3 velocity, force;
         Vector3? target;
 
-        public Vector3 position { get => transform.position; set => transform.position = value; }
+        public Vector3 position => transform.position;
         public void MovePosition(Vector3 position) => target = position;
         public void AddForce(Vector3 force) => this.force += force;
 

@@ -338,7 +338,7 @@ namespace UnityEngine
 
     public enum KeyCode
     {
-        None, A, D, E, F, P, Q, S, W, Space, LeftShift, Escape, Mouse0,
+        A, D, E, F, P, Q, S, W, Space, LeftShift, Escape, Mouse0,
         Alpha0, Alpha1, Alpha2, Alpha3, Alpha4, Alpha5, Alpha6, Alpha7, Alpha8, Alpha9
     }
 
