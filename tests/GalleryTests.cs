@@ -88,12 +88,19 @@ public class GalleryTests {
         Assert.False(can.sprayPaintEffect.isPlaying);
     }
 
-    [Fact]
-    public void SwitchingPaintingsBakesTheFirst(){
+    /// <summary>
+    /// Sprays North0, turns round and aims at South0, which bakes North0.
+    /// </summary>
+    static void PaintNorthThenSwitchToSouth(){
         Run("3 Mouse0");
         Run("Mouse_X=180");
         Run("F");
         Run("2");
+    }
+
+    [Fact]
+    public void SwitchingPaintingsBakesTheFirst(){
+        PaintNorthThenSwitchToSouth();
         Texture baked = TextureOf(Painting("North0"));
         Assert.IsType<Texture2D>(baked);
         Assert.Equal(64, baked.width);
@@ -132,10 +139,7 @@ public class GalleryTests {
 
     [Fact]
     public void SavesChangedPaintingsAndLoadsThemAtTheNextStart(){
-        Run("3 F");
-        Run("Mouse_X=180");
-        Run("F");
-        Run("2");
+        PaintNorthThenSwitchToSouth();
         Run("P");
         string[] saved = Directory.GetFiles(Path.Combine(Application.dataPath, "Textures")).Select(Path.GetFileName).ToArray();
         Assert.Equal(new[] { Painting("North0").GetUniqueId() + ".png" }, saved);
