@@ -43,9 +43,8 @@ public class MainMenuBrushSpawner : MonoBehaviour {
         float size = Random.Range(minSize, maxSize);
         brush.transform.localScale = new Vector3(size, size, size);
         Material mat = brush.GetComponent<Renderer>().material;
-        // This reuses the shared brush material rather than the instance copy, so its colour
-        // change reaches every brush using that material.
-        mat = paintCursor.brushMaterials[indexOfBrush];
+        // A copy of the chosen brush material, so its colour change reaches this brush alone.
+        mat = new Material(paintCursor.brushMaterials[indexOfBrush]);
 
         int indexOfColor = Random.Range(0, possibleColors.Length);
         mat.color = possibleColors[indexOfColor];

@@ -57,6 +57,9 @@ public class PlayerScript : MonoBehaviour {
 				if(paintCursor.AttemptDraw()){
 					sprayCan.Spray();
 				}
+				else{
+					sprayCan.StopSpraying();
+				}
 			}
 			else{
 				sprayCan.StopSpraying();

@@ -71,6 +71,7 @@ public class TextureAssigner {
 				return tex;
 			}
 		}
+		Object.Destroy(tex);
 		return null;
 	}
 }

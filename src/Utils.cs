@@ -81,9 +81,10 @@ public static class Utils
     public static int Oscillate(int input, int min, int max)
     {
         int n = max - min;
-        // With min 0 and max 3, n is 3 and inputs 0..6 give 0,1,2,3,2,1,0. When min equals max, n
-        // is 0 and the modulo divides by zero.
-        return min + Mathf.Abs((input + n) % (n * 2) - n);
+        // With min 0 and max 3, n is 3 and inputs 0..6 give 0,1,2,3,2,1,0; adding n * 2 before the
+        // second modulo keeps a negative input in range. When min equals max, n is 0 and the modulo
+        // divides by zero.
+        return min + Mathf.Abs(((input + n) % (n * 2) + n * 2) % (n * 2) - n);
     }
 
     /// <summary>
@@ -100,6 +101,10 @@ public static class Utils
         {
             GameObject.DestroyImmediate(child.gameObject);
         }
+        if (destroySelf)
+        {
+            GameObject.DestroyImmediate(obj);
+        }
     }
 
     /// <summary>
@@ -114,6 +119,10 @@ public static class Utils
         foreach (var child in children)
         {
             GameObject.Destroy(child.gameObject);
+        }
+        if (destroySelf)
+        {
+            GameObject.Destroy(obj);
         }
     }
 

@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using UnityEngine;
@@ -195,7 +196,7 @@ public class GalleryTests {
 
     [Fact]
     public void VisitorGoingToANewRoomPicksAPaintingThere(){
-        NavMeshAgent agent = OneVisitor(-1, 100).GetComponent<NavMeshAgent>();
+        NavMeshAgent agent = OneVisitor(-1, 101).GetComponent<NavMeshAgent>();
         var spots = new System.Collections.Generic.HashSet<float>();
         for(int n = 0; n < 300; n++){
             Run("");
@@ -216,11 +217,17 @@ public class MenuTests {
         MainMenuBrushSpawner spawner = Object.FindObjectOfType<MainMenuBrushSpawner>();
         spawner.maxBrushes = 3;
         int most = 0;
+        var colours = new Dictionary<Transform, Color>();
         for(int n = 0; n < 400; n++){
             Program.RunLine("");
             Transform[] brushes = spawner.transform.Cast<Transform>().ToArray();
             most = Math.Max(most, brushes.Length);
             Assert.All(brushes, b => Assert.InRange(b.localScale.x, spawner.minSize, spawner.maxSize));
+            foreach(Transform brush in brushes){
+                Color colour = brush.GetComponent<Renderer>().sharedMaterial.color;
+                Assert.Equal(colours.GetValueOrDefault(brush, colour), colour);
+                colours[brush] = colour;
+            }
         }
         Assert.Equal(3, most);
     }

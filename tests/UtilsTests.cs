@@ -13,6 +13,23 @@ public class UtilsTests {
     public void OscillateBouncesBetweenMinAndMax(){
         Assert.Equal(new[] { 0, 1, 2, 3, 2, 1, 0, 1 }, Enumerable.Range(0, 8).Select(n => Utils.Oscillate(n, 0, 3)));
         Assert.Equal(new[] { 2, 3, 4, 3, 2 }, Enumerable.Range(0, 5).Select(n => Utils.Oscillate(n, 2, 4)));
+        Assert.Equal(new[] { 0, 1, 2, 3, 2, 1 }, Enumerable.Range(-6, 6).Select(n => Utils.Oscillate(n, 0, 3)));
+    }
+
+    [Fact]
+    public void DestroyingAllChildrenTakesTheParentOnlyWhenAsked(){
+        GameObject kept = new GameObject("kept");
+        GameObject child = Child("child", kept, 0);
+        kept.EditorDestroyAllChildren();
+        Assert.True(kept);
+        Assert.False(child);
+        GameObject now = new GameObject("now");
+        now.EditorDestroyAllChildren(true);
+        Assert.False(now);
+        GameObject later = new GameObject("later");
+        later.DestroyAllChildren(true);
+        Engine.RunFrame(new KeyCode[0], new System.Collections.Generic.Dictionary<string, float>());
+        Assert.False(later);
     }
 
     [Fact]

@@ -41,6 +41,7 @@ namespace Assets.Scripts{
 		void Start ()
 		{
 			agent = GetComponent<NavMeshAgent>();
+			timeToLookAtPainting = Random.Range(minLookAtTime, maxLookAtTime);
 		}
 
 		void DevelopResponse(PaintObject responseTo){
