@@ -71,7 +71,7 @@ public class TextureAssigner {
 				return tex;
 			}
 		}
-		Object.Destroy(tex);
+		Utils.SafeDestroy(tex);
 		return null;
 	}
 }
