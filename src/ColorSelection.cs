@@ -44,14 +44,14 @@ public class ColorSelection : MonoBehaviour {
             return;
         }
 		Color color = colorSwatches[indexOfSwatch].color;
-        PaintCursor curs = (PaintCursor)FindObjectOfType<PaintCursor>();
+        PaintCursor curs = FindObjectOfType<PaintCursor>();
         if(curs){
             curs.SetBrushColor(color);
         }
         else{
             Debug.Log("Could not find paint cursor to set color." , this);
         }
-        SprayCan can = (SprayCan)FindObjectOfType<SprayCan>();
+        SprayCan can = FindObjectOfType<SprayCan>();
         
         if(can){
             can.SetSprayPaintEffectColor(color, indexOfSwatch);

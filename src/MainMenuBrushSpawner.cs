@@ -28,7 +28,7 @@ public class MainMenuBrushSpawner : MonoBehaviour {
         float y = Random.Range(-ySpawnMaxDist, ySpawnMaxDist);
         // Z grows by 0.01 per brush so later brushes do not z-fight with earlier ones; it returns
         // to 0 after a clear.
-        float z = (float)curBrushes / 100.0f;
+        float z = curBrushes / 100.0f;
         return transform.position + new Vector3(x, y, z);
     }
     

@@ -38,7 +38,7 @@ public static class Utils
         var t = rand.NextDouble() * Mathf.PI * 2;
         // The square root of the radius fraction keeps points from bunching near the centre, so
         // they spread over the area of the unit disc.
-        var u = Mathf.Sqrt((float)rand.NextFloat(0f, 1f));
+        var u = Mathf.Sqrt(rand.NextFloat(0f, 1f));
 
         var x = u * Mathf.Cos((float)t);
         var y = u * Mathf.Sin((float)t);
