@@ -42,9 +42,8 @@ public class MainMenuBrushSpawner : MonoBehaviour {
         GameObject brush = GameObject.Instantiate(paintCursor.brushPrefab, GetRandomPos(), Quaternion.identity, transform);
         float size = Random.Range(minSize, maxSize);
         brush.transform.localScale = new Vector3(size, size, size);
-        Material mat = brush.GetComponent<Renderer>().material;
         // A copy of the chosen brush material, so its colour change reaches this brush alone.
-        mat = new Material(paintCursor.brushMaterials[indexOfBrush]);
+        Material mat = new Material(paintCursor.brushMaterials[indexOfBrush]);
 
         int indexOfColor = Random.Range(0, possibleColors.Length);
         mat.color = possibleColors[indexOfColor];
