@@ -17,8 +17,8 @@ public class KeepWithinDistanceOf : MonoBehaviour {
         if(dist > maxDistance){
             Vector3 dir = (transform.position - centerPoint.position);
             dir.Normalize();
-            float secondaryDist = dist - maxDistance;
-            transform.position -= dir * secondaryDist;
+            float distPastMax = dist - maxDistance;
+            transform.position -= dir * distPastMax;
         }
     }
 }

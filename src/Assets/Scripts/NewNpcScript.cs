@@ -49,9 +49,9 @@ namespace Assets.Scripts{
 
 			if(Utils.ChanceOf(chanceToBuyPainting)){
 				Debug.Log("buying print of:"+responseTo.name);
-				GameObject touchedPrintClone = GameController.Instance.gallery.GetPrintOf(responseTo);
+				GameObject printClone = GameController.Instance.gallery.GetPrintOf(responseTo);
 
-				EquipPrint(touchedPrintClone);
+				EquipPrint(printClone);
 				SetToLeave();
 			}
 		}
