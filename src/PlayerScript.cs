@@ -53,13 +53,8 @@ public class PlayerScript : MonoBehaviour {
 			}
 			// The can only sprays when the cursor actually drew, so looking at nothing paints
 			// nothing.
-			if(Input.GetMouseButton(0) || Input.GetKey(PlayerControls.alternatePaintKey)){
-				if(paintCursor.AttemptDraw()){
-					sprayCan.Spray();
-				}
-				else{
-					sprayCan.StopSpraying();
-				}
+			if((Input.GetMouseButton(0) || Input.GetKey(PlayerControls.alternatePaintKey)) && paintCursor.AttemptDraw()){
+				sprayCan.Spray();
 			}
 			else{
 				sprayCan.StopSpraying();
